@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class AnimateUV : MonoBehaviour {
+
+	public Vector2 OffsetVelocity;
+
+	Material material;
+
+	void Start() {
+		// Copies the material so scrolling does not change other objects sharing it.
+		material = new Material(renderer.material);
+		renderer.material = material;
+	}
+
+	void Update () {
+		material.mainTextureOffset += OffsetVelocity * Time.deltaTime;
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain data wrapper, not a component; sorts clouds by height.
+/// </summary>
+public class Cloud : System.IComparable<Cloud> {
+
+	public GameObject gameObject;
+	public Transform transform;
+	public Renderer renderer;
+	public Vector3 Position;
+
+	// A game object (or null) to spawn on landing
+	public GameObject Pickup;
+
+	public Cloud(GameObject cloud_object) {
+		gameObject = cloud_object;
+		transform = cloud_object.transform;
+		renderer = cloud_object.renderer;
+		Position = transform.position;
+	}
+	
+	public int CompareTo(Cloud other) {
+		// Equal heights compare as 0 because Mathf.Sign would give 1 only for non-negative values;
+		// here a difference of 0 yields 1.
+		return (int)Mathf.Sign(Position.y - other.Position.y);
+	}
+
+}

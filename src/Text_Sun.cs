@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Text_Sun : MonoBehaviour {
+    private Text text;
+
+    void Awake()
+    {
+		text = GetComponent<Text>();
+	}
+	
+    void Update ()
+    {
+        // Rewritten every frame from GameState.
+        text.text = GameState.Instance.Sun.ToString();
+	}
+}
