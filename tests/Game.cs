@@ -1,0 +1,43 @@
+// Starts the example's scene afresh for a test and runs it as the host does.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Game
+{
+    static StringWriter errors;
+
+    public static void Start()
+    {
+        Engine.Reset();
+        Master.Instance = null;
+        GameState.Instance = null;
+        Highscores.Instance = null;
+        MusicManager.Instance = null;
+        PauseMenu.Instance = null;
+        Text_Bonus.Instance = null;
+        Text_Perfect.Instance = null;
+        PlayerPrefs.DeleteAll();
+        Console.SetError(errors = new StringWriter());
+        Scene.Build();
+    }
+
+    // Runs frames; a script's exception fails the test.
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Engine.Frame();
+        Assert.Equal("", errors.ToString());
+    }
+
+    public static string Do(string line)
+    {
+        return Program.Run(line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries), line);
+    }
+
+    public static GameObject Player { get { return Master.Instance.Player; } }
+    public static Bounce Bounce { get { return Player.GetComponent<Bounce>(); } }
+    public static GameState State { get { return GameState.Instance; } }
+}
