@@ -1,6 +1,7 @@
 // Starts the example's scene afresh for a test and runs it as the host does.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -35,6 +36,19 @@ static class Game
     public static string Do(string line)
     {
         return Program.Run(line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries), line);
+    }
+
+    // Starts a game and runs until the player has landed on the start platform.
+    public static void Play()
+    {
+        Start();
+        Frames(40);
+        Assert.Equal(Master.State.LEVEL1, Master.Instance.CurrentState);
+    }
+
+    public static GameObject[] All(string name)
+    {
+        return Engine.objects.Where(o => o.name == name).ToArray();
     }
 
     public static GameObject Player { get { return Master.Instance.Player; } }

@@ -27,6 +27,7 @@ namespace UnityEngine
             Input.Clear();
             Time.time = Time.deltaTime = fixedTime = 0;
             Time.timeScale = 1;
+            Screen.SetResolution(1280, 720, false);
             running = Quitting = false;
             EventSystems.EventSystem.current = null;
         }
