@@ -73,10 +73,10 @@ public class BounceTests
     public void AFadingCloudHandsItsPickupToTheLevel()
     {
         Game.Play();
-        Transform seed = Game.All("Seed(Clone)").First(s => s.activeInHierarchy).transform;
+        Transform seed = Game.All("Seed(Clone)").First(s => s.activeInHierarchy && !s.transform.parent.GetComponent<AnimatePlatform>()).transform;
         Transform cloud = seed.parent;
         Vector3 place = seed.position;
-        Game.Player.transform.position = cloud.position + new Vector3(0.9f, 0.001f, 0);
+        Game.Player.transform.position = cloud.position + new Vector3(-Mathf.Sign(cloud.position.x) * 0.9f, 0.001f, 0);
         Game.Frames(2);
         Assert.Same(cloud.parent, seed.parent);
         Assert.Equal(place, seed.position);

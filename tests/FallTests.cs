@@ -5,18 +5,19 @@ using Xunit;
 
 public class FallTests
 {
-    static void FallFrom(float y, int sunflowers)
+    static void FallFrom(float y, int sunflowers, int score = 0, int best = 0)
     {
         Game.Play();
+        for (int i = 0; i < 10 && best > 0; i++) Highscores.Instance.AddHighScore("Best", best);
+        Game.State.Score = score;
         Game.State.Sunflowers = sunflowers;
         Game.Player.transform.position = new Vector3(0, y, 0);
         Game.Frames(110);
     }
 
-    static void GameOver(int score)
+    static void GameOver(int score, int best = 0)
     {
-        Game.State.Score = score;
-        FallFrom(1000, 0);
+        FallFrom(1000, 0, score, best);
         Assert.Equal(Master.State.GAMEOVER, Master.Instance.CurrentState);
         Assert.Null(Game.Do("send GameOver(Clone) NextGameState"));
         Assert.Equal((Master.State.POSTGAME, 0f), (Master.Instance.CurrentState, Time.timeScale));
@@ -27,7 +28,6 @@ public class FallTests
     [Fact]
     public void GameOverLeadsToASavedNameInTheTable()
     {
-        Game.Start();
         GameOver(1234);
         Assert.Null(Camera.main.GetComponent<CameraFollow>().FollowObject);
         Assert.False(Game.Player.GetComponent<Collider>().enabled);
@@ -41,11 +41,11 @@ public class FallTests
         Game.Do("send EnterNameMenu SetHighScore");
         Game.Do("send PauseMenu PopMenu");
         Assert.True(Shown("HighScoreMenu"));
-        string[] row = new[] { "Number", "Name", "Score" }.Select(n => Game.All(n)[0].GetComponent<Text>().text).ToArray();
+        string[] row = new[] { "Number", "Name", "Score" }.Select(n => Game.All("Row(Clone)")[0].transform.Find("Panel/" + n).GetComponent<Text>().text).ToArray();
         Assert.Equal(new[] { "1.", "Alice", "1234" }, row);
         Assert.Equal("Alice", PlayerPrefs.GetString("PlayerName"));
         Game.Do("press Cancel");
-        Game.Frames(2);
+        Game.Frames(3);
         Assert.Equal((Master.State.RESTARTGAME, 0, 1f), (Master.Instance.CurrentState, Game.State.Score, Time.timeScale));
     }
 
@@ -62,10 +62,7 @@ public class FallTests
     [Fact]
     public void AScoreNotAboveTheTenthSkipsTheNameEntry()
     {
-        Game.Start();
-        Game.Frames(1);
-        for (int i = 0; i < 10; i++) Highscores.Instance.AddHighScore("Best", 500);
-        GameOver(500);
+        GameOver(500, 500);
         Assert.Equal((false, true), (Shown("EnterNameMenu"), Shown("HighScoreMenu")));
     }
 

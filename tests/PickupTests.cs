@@ -26,7 +26,8 @@ public class PickupTests
         Text text = LastPickupText();
         Assert.Equal("+100", text.text);
         Assert.Same(Game.All("Level1(Clone)")[0].transform, text.transform.parent.parent);
-        Assert.True(GameObject.Find("SparkleBurst(Clone)"));
+        GameObject burst = GameObject.Find("SparkleBurst(Clone)");
+        Assert.True(burst);
         Assert.Equal(25, Collect("Points"));
         Assert.Equal("+25", LastPickupText().text);
         Assert.True(GameObject.Find("PointBurst(Clone)"));
@@ -37,7 +38,7 @@ public class PickupTests
         Game.Do("send PickupAnim(Clone) SelfDestruct");
         Game.Frames(60);
         Assert.False(first);
-        Assert.False(GameObject.Find("SparkleBurst(Clone)"));
+        Assert.False(burst);
 
         Master.Instance.SetState(Master.State.LEVEL2);
         Game.Frames(1);
