@@ -139,9 +139,9 @@ public static class Program
         {
             if (c is Transform) continue;
             Type type = c.GetType();
-            BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly;
-            var values = type.GetFields(flags).Select(f => f.Name + "=" + Format(f.GetValue(c)))
-                .Concat(type.GetProperties(flags).Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + Format(p.GetValue(c))));
+            Type[] engineBases = { typeof(UnityEngine.Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
+            var values = type.GetFields().Where(f => !engineBases.Contains(f.DeclaringType)).Select(f => f.Name + "=" + Format(f.GetValue(c)))
+                .Concat(type.GetProperties().Where(p => !engineBases.Contains(p.DeclaringType) && p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + Format(p.GetValue(c))));
             if (c is Animator) values = values.Append(c.ToString());
             text += "\n  " + type.Name + " " + string.Join(" ", values);
         }
