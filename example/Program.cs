@@ -151,6 +151,11 @@ public static class Program
     static string Format(object value)
     {
         if (value is Material m) return m.ToString();
+        if (value is TerrainData t && t.heights != null)
+        {
+            float[] heights = t.heights.Cast<float>().ToArray();
+            return string.Format(Invariant, "{0} {1}x{2} heights {3:F3}..{4:F3}", t.name, t.heights.GetLength(0), t.heights.GetLength(1), heights.Min(), heights.Max());
+        }
         if (value is UnityEngine.Object o) return o ? o.name : "null";
         if (value is string s) return "\"" + s.Replace("\n", "\\n") + "\"";
         if (value is IEnumerable list) return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
