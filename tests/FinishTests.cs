@@ -6,6 +6,13 @@ public class FinishTests
 {
     static string Caption(string name) { return Game.All(name)[0].GetComponent<Text>().text; }
 
+    // Leaves only the seeds on the clouds, so nothing else scores on the way.
+    static void OnlySeeds()
+    {
+        foreach (string tag in new[] { "Points", "Petal" }) foreach (GameObject free in GameObject.FindGameObjectsWithTag(tag)) Object.Destroy(free);
+        Game.Frames(1);
+    }
+
     static void Skip()
     {
         Game.Do("press RightShift");
@@ -21,6 +28,7 @@ public class FinishTests
     {
         Game.Play();
         Game.Do("set Sprink(Clone) MaxFallDistance 5000");
+        OnlySeeds();
         for (int i = 0; i < 5; i++)
         {
             Game.Do("goto Seed");
@@ -41,6 +49,8 @@ public class FinishTests
     public void ALevelFinishedEmptyScoresNothingAndTheSkipKeysClimb()
     {
         Game.Play();
+        OnlySeeds();
+        foreach (GameObject seed in GameObject.FindGameObjectsWithTag("Seed")) Object.Destroy(seed);
         Game.Player.transform.position = new Vector3(0, -1, 0);
         Skip();
         Assert.True(Game.Player.transform.position.y < -1);

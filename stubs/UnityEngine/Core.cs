@@ -59,7 +59,6 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return tag == t; }
         public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
         public T GetComponentInChildren<T>() where T : class
         {
@@ -80,7 +79,7 @@ namespace UnityEngine
             return type == null ? null : AddComponent(type);
         }
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             Engine.Attach(this, c);
@@ -165,7 +164,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
         Vector3 lossyScale { get { return parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale); } }
 
         public Vector3 position

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        internal const float FrameTime = 1f / 60f;
         public static bool Quitting;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
