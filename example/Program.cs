@@ -33,12 +33,16 @@ public static class Program
         switch (words[0])
         {
             case "frames":
-                int count = Arg(1) == null ? 1 : int.Parse(Arg(1));
+                int count = 1;
+                if (Arg(1) != null && !int.TryParse(Arg(1), out count)) return "not a number: " + Arg(1);
                 for (int i = 0; i < count && !Engine.Quitting; i++) Engine.Frame();
                 return null;
             case "press": Input.Press(Arg(1)); return null;
             case "release": Input.Release(Arg(1)); return null;
-            case "axis": Input.SetAxis(Arg(1), float.Parse(Arg(2), Invariant)); return null;
+            case "axis":
+                if (!float.TryParse(Arg(2), NumberStyles.Float, Invariant, out float value)) return "not a number: " + Arg(2);
+                Input.SetAxis(Arg(1), value);
+                return null;
             case "goto": return GoTo(Arg(1));
             case "send": return Send(Arg(1), Arg(2), Arg(3));
             case "type":
