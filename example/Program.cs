@@ -11,6 +11,7 @@ using UnityEngine.UI;
 public static class Program
 {
     static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
+    static readonly Type[] engineBases = { typeof(UnityEngine.Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
     public static void Main()
     {
@@ -143,7 +144,6 @@ public static class Program
         {
             if (c is Transform) continue;
             Type type = c.GetType();
-            Type[] engineBases = { typeof(UnityEngine.Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
             var values = type.GetFields().Where(f => !engineBases.Contains(f.DeclaringType)).Select(f => f.Name + "=" + Format(f.GetValue(c)))
                 .Concat(type.GetProperties().Where(p => !engineBases.Contains(p.DeclaringType) && p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + Format(p.GetValue(c))));
             if (c is Animator) values = values.Append(c.ToString());

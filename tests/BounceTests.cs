@@ -4,7 +4,6 @@ using Xunit;
 
 public class BounceTests
 {
-    static Animator Animator { get { return Game.Player.GetComponent<Animator>(); } }
 
     [Fact]
     public void LandingOnACloudThenOnBounceRisesAndPeaks()
@@ -15,7 +14,7 @@ public class BounceTests
         Assert.Null(Game.Do("goto Cloud"));
         Game.Frames(2);
         Assert.Equal("Untagged", cloud.tag);
-        Assert.Equal(true, Animator.parameters["Bounce"]);
+        Assert.Equal(true, Game.Animator.parameters["Bounce"]);
         Assert.Contains(Game.Player.components.OfType<AudioSource>(), s => s.lastOneShot != null);
         Assert.NotSame(shared, cloud.renderer.material);
 
@@ -37,11 +36,11 @@ public class BounceTests
         Game.Play();
         Game.Do("press Jump");
         Game.Frames(1);
-        Assert.Equal(true, Animator.parameters["BigBounce"]);
-        Animator.Play("Sleep");
+        Assert.Equal(true, Game.Animator.parameters["BigBounce"]);
+        Game.Animator.Play("Sleep");
         Game.Do("press Jump2");
         Game.Frames(1);
-        Assert.True(Animator.GetCurrentAnimatorStateInfo(0).IsTag("Wakeup"));
+        Assert.True(Game.Animator.GetCurrentAnimatorStateInfo(0).IsTag("Wakeup"));
         Game.Do("send Sprink(Clone) OnBigBounce");
         Assert.Equal(16, Game.Player.rigidbody.velocity.y);
     }

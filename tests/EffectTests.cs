@@ -4,8 +4,7 @@ using Xunit;
 
 public class EffectTests
 {
-    static Animator Animator { get { return Game.Player.GetComponent<Animator>(); } }
-    static bool Emoted() { return Animator.parameters.Keys.Any(k => "Wave Dance Breathe Shrug".Split().Contains(k)); }
+    static bool Emoted() { return Game.Animator.parameters.Keys.Any(k => "Wave Dance Breathe Shrug".Split().Contains(k)); }
 
     [Fact]
     public void IdleTooLongEmotesAndAHeldKeyWaits()
@@ -15,7 +14,7 @@ public class EffectTests
         Assert.False(Emoted());
         Game.Frames(60);
         Assert.True(Emoted());
-        Animator.parameters.Clear();
+        Game.Animator.parameters.Clear();
         Game.Do("press F1");
         Game.Frames(700);
         Assert.False(Emoted());
@@ -42,16 +41,16 @@ public class EffectTests
         Game.Start();
         Game.Frames(1);
         Game.Do("send Sprink(Clone) SetLoopCounter 2");
-        Assert.Equal(2, Animator.GetInteger("LoopCounter"));
+        Assert.Equal(2, Game.Animator.GetInteger("LoopCounter"));
         Game.Frames(1);
         for (int i = 0; i < 3; i++) Game.Do("send Sprink(Clone) DecLoopCounter");
-        Assert.Equal(0, Animator.GetInteger("LoopCounter"));
+        Assert.Equal(0, Game.Animator.GetInteger("LoopCounter"));
         Game.Do("send Sprink(Clone) EnableObject Exclaim");
         Assert.True(Game.Player.transform.Find("Exclaim").gameObject.activeSelf);
         Game.Do("send Sprink(Clone) DisableObject Exclaim");
         Assert.False(Game.Player.transform.Find("Exclaim").gameObject.activeSelf);
         Game.Do("send Sprink(Clone) TriggerEvent Wave");
-        Assert.Equal(true, Animator.parameters["Wave"]);
+        Assert.Equal(true, Game.Animator.parameters["Wave"]);
     }
 
     [Fact]

@@ -23,8 +23,6 @@ public class FallTests
         Assert.Equal((Master.State.POSTGAME, 0f), (Master.Instance.CurrentState, Time.timeScale));
     }
 
-    static bool Shown(string menu) { return Game.All(menu)[0].activeSelf; }
-
     [Fact]
     public void GameOverLeadsToASavedNameInTheTable()
     {
@@ -34,13 +32,13 @@ public class FallTests
         Assert.Same(Camera.main.transform, Game.All("GameOver(Clone)")[0].transform.parent);
         Assert.Equal("GameOver", Game.All("MusicManager")[0].GetComponent<AudioSource>().clip.name);
         Assert.Equal(1234, Highscores.Instance.NextHighScore);
-        Assert.Equal((true, false), (Shown("EnterNameMenu"), Shown("HighScoreMenu")));
+        Assert.Equal((true, false), (Game.Shown("EnterNameMenu"), Game.Shown("HighScoreMenu")));
         Game.Frames(1);
         Assert.Equal("Player", Game.All("NameField")[0].GetComponent<InputField>().text);
         Game.Do("type Alice");
         Game.Do("send EnterNameMenu SetHighScore");
         Game.Do("send PauseMenu PopMenu");
-        Assert.True(Shown("HighScoreMenu"));
+        Assert.True(Game.Shown("HighScoreMenu"));
         string[] row = new[] { "Number", "Name", "Score" }.Select(n => Game.All("Row(Clone)")[0].transform.Find("Panel/" + n).GetComponent<Text>().text).ToArray();
         Assert.Equal(new[] { "1.", "Alice", "1234" }, row);
         Assert.Equal("Alice", PlayerPrefs.GetString("PlayerName"));
@@ -63,7 +61,7 @@ public class FallTests
     public void AScoreNotAboveTheTenthSkipsTheNameEntry()
     {
         GameOver(500, 500);
-        Assert.Equal((false, true), (Shown("EnterNameMenu"), Shown("HighScoreMenu")));
+        Assert.Equal((false, true), (Game.Shown("EnterNameMenu"), Game.Shown("HighScoreMenu")));
     }
 
     [Fact]

@@ -4,8 +4,6 @@ using Xunit;
 
 public class FinishTests
 {
-    static string Caption(string name) { return Game.All(name)[0].GetComponent<Text>().text; }
-
     // Leaves only the seeds on the clouds, so nothing else scores on the way.
     static void OnlySeeds()
     {
@@ -42,7 +40,7 @@ public class FinishTests
         Assert.Equal((0, 0.111f), (Game.State.Seeds, Game.State.Difficulty));
         Assert.Equal(new[] { false, true }, new[] { Game.All("Level1(Clone)")[0].activeSelf, Game.All("Level2(Clone)")[0].activeSelf });
         Assert.True(GameObject.Find("Scene2(Clone)"));
-        Assert.Equal(("Seeds: 05 / 05 = +1250", "+10000 Perfect Bonus!"), (Caption("Bonus"), Caption("Perfect")));
+        Assert.Equal(("Seeds: 05 / 05 = +1250", "+10000 Perfect Bonus!"), (Game.Text("Bonus"), Game.Text("Perfect")));
     }
 
     [Fact]
@@ -60,7 +58,7 @@ public class FinishTests
         Game.Frames(40);
         Assert.Equal((Master.State.LEVEL2, 0), (Master.Instance.CurrentState, Game.State.Score));
         Assert.Equal(200, Game.Player.transform.position.y);
-        Assert.Equal("", Caption("Bonus") + Caption("Perfect"));
+        Assert.Equal("", Game.Text("Bonus") + Game.Text("Perfect"));
         Game.Player.transform.position = new Vector3(0, 350, 0);
         Skip();
         Assert.Equal(501, Game.Player.transform.position.y);

@@ -51,6 +51,10 @@ static class Game
         return Engine.objects.Where(o => o.name == name).ToArray();
     }
 
+    public static bool Shown(string name) { return All(name)[0].activeSelf; }
+    public static string Text(string name) { return All(name)[0].GetComponent<UnityEngine.UI.Text>().text; }
+    public static Animator Animator { get { return Player.GetComponent<Animator>(); } }
+
     public static GameObject Player { get { return Master.Instance.Player; } }
     public static Bounce Bounce { get { return Player.GetComponent<Bounce>(); } }
     public static GameState State { get { return GameState.Instance; } }

@@ -4,8 +4,6 @@ using Xunit;
 
 public class MenuTests
 {
-    static bool Shown(string menu) { return Game.All(menu)[0].activeSelf; }
-
     static void Cancel()
     {
         Game.Do("press Cancel");
@@ -25,11 +23,11 @@ public class MenuTests
         float caption = Text_Bonus.Instance.elapsed;
         Game.Frames(30);
         Assert.Equal((0f, place, caption), (Time.timeScale, Game.Player.transform.position, Text_Bonus.Instance.elapsed));
-        Assert.True(Shown("MainMenu"));
+        Assert.True(Game.Shown("MainMenu"));
         Assert.Equal("MainMenu", EventSystem.current.currentSelectedGameObject.name);
         Cancel();
         Assert.Equal(0.5f, Time.timeScale);
-        Assert.False(Shown("MainMenu"));
+        Assert.False(Game.Shown("MainMenu"));
         Game.Frames(3);
         Assert.NotEqual(place, Game.Player.transform.position);
     }
@@ -40,11 +38,11 @@ public class MenuTests
         Game.Play();
         Cancel();
         Assert.Null(Game.Do("send PauseMenu PushMenu HighScoreMenu"));
-        Assert.Equal((false, true), (Shown("MainMenu"), Shown("HighScoreMenu")));
+        Assert.Equal((false, true), (Game.Shown("MainMenu"), Game.Shown("HighScoreMenu")));
         Cancel();
-        Assert.Equal((true, false, 0f), (Shown("MainMenu"), Shown("HighScoreMenu"), Time.timeScale));
+        Assert.Equal((true, false, 0f), (Game.Shown("MainMenu"), Game.Shown("HighScoreMenu"), Time.timeScale));
         Cancel();
-        Assert.Equal((false, 1f), (Shown("MainMenu"), Time.timeScale));
+        Assert.Equal((false, 1f), (Game.Shown("MainMenu"), Time.timeScale));
     }
 
     [Fact]

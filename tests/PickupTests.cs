@@ -5,7 +5,6 @@ using Xunit;
 
 public class PickupTests
 {
-    static string Hud(string name) { return Game.All(name)[0].GetComponent<Text>().text; }
     static Text LastPickupText() { return Game.All("PickupAnim(Clone)").Last().GetComponentInChildren<Text>(); }
 
     static int Collect(string tag)
@@ -32,7 +31,7 @@ public class PickupTests
         Assert.Equal("+25", LastPickupText().text);
         Assert.True(GameObject.Find("PointBurst(Clone)"));
         Game.Frames(1);
-        Assert.Equal(("00000125", "1", "01 / 05"), (Hud("Score"), Hud("Seeds"), Hud("Special")));
+        Assert.Equal(("00000125", "1", "01 / 05"), (Game.Text("Score"), Game.Text("Seeds"), Game.Text("Special")));
         Assert.Equal("SeedTexture", Game.All("Special")[0].GetComponent<RawImage>().texture.name);
         GameObject first = GameObject.Find("PickupAnim(Clone)");
         Game.Do("send PickupAnim(Clone) SelfDestruct");
@@ -44,13 +43,13 @@ public class PickupTests
         Game.Frames(1);
         Assert.Equal("Spin", Game.All("Sun(Clone)")[0].GetComponent<Animator>().state);
         Assert.Equal(100, Collect("Sun"));
-        Assert.Equal((1, "1"), (Game.State.Sun, Hud("Sun")));
+        Assert.Equal((1, "1"), (Game.State.Sun, Game.Text("Sun")));
         Master.Instance.SetState(Master.State.LEVEL3);
         Game.Frames(1);
         Transform star = GameObject.FindGameObjectsWithTag("Star")[0].transform;
         Assert.Equal(5, star.children.Count(o => o.gameObject.name == "Orbiter(Clone)" && Mathf.Abs(o.localPosition.magnitude - 0.5f) < 1e-4f));
         Assert.Equal(100, Collect("Star"));
-        Assert.Equal(("1", "01 / 05"), (Hud("Stars"), Hud("Special")));
+        Assert.Equal(("1", "01 / 05"), (Game.Text("Stars"), Game.Text("Special")));
     }
 
     [Fact]
@@ -73,7 +72,7 @@ public class PickupTests
     {
         Game.Start();
         Game.Frames(1);
-        Assert.Equal(("Transparent", ""), (Game.All("Special")[0].GetComponent<RawImage>().texture.name, Hud("Special")));
+        Assert.Equal(("Transparent", ""), (Game.All("Special")[0].GetComponent<RawImage>().texture.name, Game.Text("Special")));
         (int, int, string)[] cases = { (2, 3, "SunflowerSheet 0.6 0.5|SunflowerSheet 0.8 0|SunflowerSheet 0.8 0"),
             (1, 7, "Transparent|SunflowerSheet 0.4 0|SunflowerSheet 0.8 0"), (0, 2, "Transparent|Transparent|SunflowerSheet 0.4 0.5") };
         foreach ((int sunflowers, int petals, string icons) in cases)
