@@ -44,6 +44,12 @@ public static class Program
                 if (!float.TryParse(Arg(2), NumberStyles.Float, Invariant, out float value)) return "not a number: " + Arg(2);
                 Input.SetAxis(Arg(1), value);
                 return null;
+            case "screen":
+                if (!int.TryParse(Arg(1), out int width)) return "not a number: " + Arg(1);
+                if (!int.TryParse(Arg(2), out int height)) return "not a number: " + Arg(2);
+                Screen.SetResolution(width, height, false);
+                return null;
+            case "play": return Play(Arg(1), Arg(2));
             case "goto": return GoTo(Arg(1));
             case "send": return Send(Arg(1), Arg(2), Arg(3));
             case "type":
@@ -78,6 +84,17 @@ public static class Program
         else spot -= own.center;
         player.transform.position = spot;
         player.rigidbody.velocity = Vector3.zero;
+        return null;
+    }
+
+    // What the Animator's controller does: moves it to a state.
+    static string Play(string name, string state)
+    {
+        GameObject target = Named(name ?? "");
+        if (target == null) return "no object named " + name;
+        Animator animator = target.GetComponent<Animator>();
+        if (animator == null) return name + " has no Animator";
+        animator.Play(state);
         return null;
     }
 

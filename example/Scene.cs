@@ -98,7 +98,7 @@ public static class Scene
     {
         Make("Fader").AddComponent<Animator>();
 
-        GameObject cameraObject = Make("Main Camera", null, "MainCamera");
+        GameObject cameraObject = Make("Camera", null, "MainCamera");
         cameraObject.transform.position = new Vector3(0, 2, -10);
         cameraObject.AddComponent<Camera>();
         CameraFollow follow = cameraObject.AddComponent<CameraFollow>();
