@@ -102,12 +102,12 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            return Engine.objects.FirstOrDefault(o => !o.isPrefab && o.name == name && o.activeInHierarchy);
+            return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return Engine.objects.Where(o => !o.isPrefab && o.tag == tag && o.activeInHierarchy).ToArray();
+            return Engine.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
         }
     }
 

@@ -59,7 +59,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Live()
         {
-            return objects.Where(o => !o.isPrefab && o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(s => s.enabled && s.awoken).ToList();
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(s => s.enabled && s.awoken).ToList();
         }
 
         static void StartOnce(MonoBehaviour script)
@@ -246,7 +246,7 @@ namespace UnityEngine
 
             static Vector3 Min(Collider c) { return c.transform.position + c.center - c.size * 0.5f; }
             static Vector3 Max(Collider c) { return c.transform.position + c.center + c.size * 0.5f; }
-            static bool Live(Collider c) { return c && c.enabled && !c.gameObject.isPrefab && c.gameObject.activeInHierarchy; }
+            static bool Live(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
             static bool Overlaps(Collider a, Collider b, bool yToo)
             {

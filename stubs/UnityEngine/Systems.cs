@@ -83,7 +83,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // A GameObject given here leaves the scene and is a prefab: only its copies wake.
+        // A GameObject given here leaves the scene, so no search, frame or physics step meets it, and is a prefab: only its copies wake.
         public static void Add(string path, Object asset)
         {
             if (asset is GameObject go) MakePrefab(go);
@@ -141,7 +141,7 @@ namespace UnityEngine
         public float fieldOfView = 60;
         public static Camera main
         {
-            get { return Engine.objects.Where(o => !o.isPrefab && o.tag == "MainCamera" && o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
+            get { return GameObject.FindGameObjectsWithTag("MainCamera").Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
         }
     }
 }
