@@ -83,7 +83,7 @@ public static class Program
         if (box && !box.isTrigger) spot.y += box.size.y / 2 + 0.001f;
         else spot -= own.center;
         player.transform.position = spot;
-        player.rigidbody.velocity = Vector3.zero;
+        player.GetComponent<Rigidbody>().velocity = Vector3.zero;
         return null;
     }
 
@@ -147,7 +147,7 @@ public static class Program
         string text = string.Format(Invariant, "state {0} score {1} seeds {2}/{3} sun {4}/{5} stars {6}/{7} petals {8} sunflowers {9} difficulty {10:F3}",
             master.CurrentState, s.Score, s.Seeds, s.TotalSeeds, s.Sun, s.TotalSun, s.Stars, s.TotalStars, s.Petals, s.Sunflowers, s.Difficulty);
         GameObject player = master.Player;
-        if (player) text += string.Format(Invariant, " player {0} velocity {1} peak {2:F2}", player.transform.position, player.rigidbody.velocity, player.GetComponent<Bounce>().PeakHeight);
+        if (player) text += string.Format(Invariant, " player {0} velocity {1} peak {2:F2}", player.transform.position, player.GetComponent<Rigidbody>().velocity, player.GetComponent<Bounce>().PeakHeight);
         string menus = PauseMenu.Instance ? string.Join(",", PauseMenu.Instance.transform.children.Where(t => t.gameObject.activeSelf).Select(t => t.gameObject.name)) : "";
         return text + string.Format(Invariant, " timescale {0} menus {1}", Time.timeScale, menus == "" ? "none" : menus);
     }

@@ -167,7 +167,7 @@ public static class Scene
         Light light = Make("Light").AddComponent<Light>();
         GameObject sky = Make("Sky");
         sky.AddComponent<Renderer>().material = Paint(Color.white);
-        sky.renderer.material.SetColor("_Tint", new Color(0.5f, 0.7f, 1f, 0));
+        sky.GetComponent<Renderer>().material.SetColor("_Tint", new Color(0.5f, 0.7f, 1f, 0));
         SkyboxFade fade = sky.AddComponent<SkyboxFade>();
         fade.LightComponent = light;
         fade.MaxHeight = 950;

@@ -8,8 +8,8 @@ public class AnimateUV : MonoBehaviour {
 
 	void Start() {
 		// Copies the material so scrolling does not change other objects sharing it.
-		material = new Material(renderer.material);
-		renderer.material = material;
+		material = new Material(GetComponent<Renderer>().material);
+		GetComponent<Renderer>().material = material;
 	}
 
 	void Update () {

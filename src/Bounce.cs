@@ -134,7 +134,7 @@ public class Bounce : MonoBehaviour {
 			if(triggerEndScene) {
 				// Switches to the end cutscene only once the player starts falling after touching
 				// SetScene5.
-				if(this.rigidbody.velocity.y < 0f) {
+				if(GetComponent<Rigidbody>().velocity.y < 0f) {
 					Master.Instance.SetState(Master.State.CUTSCENE5);
 				}
 			}

@@ -16,7 +16,7 @@ public class Cloud : System.IComparable<Cloud> {
 	public Cloud(GameObject cloud_object) {
 		gameObject = cloud_object;
 		transform = cloud_object.transform;
-		renderer = cloud_object.renderer;
+		renderer = cloud_object.GetComponent<Renderer>();
 		Position = transform.position;
 	}
 	

@@ -26,9 +26,9 @@ public class CloudFade : MonoBehaviour {
 
 	void LateUpdate() {
 		if(fadeTimer > 0) {
-			Color color = renderer.material.color;
+			Color color = GetComponent<Renderer>().material.color;
 			color.a = Mathf.Clamp01(fadeTimer / FadeTime);
-			renderer.material.color = color;
+			GetComponent<Renderer>().material.color = color;
 		}
 	}
 
@@ -37,8 +37,8 @@ public class CloudFade : MonoBehaviour {
 		if(fadeTimer == 0) {
 
 			// Make a full copy of the material so we can fade out
-			Material material = new Material(renderer.material);
-			renderer.material = material;
+			Material material = new Material(GetComponent<Renderer>().material);
+			GetComponent<Renderer>().material = material;
 
 			fadeTimer = FadeTime;
 

@@ -197,6 +197,8 @@ public class Master : MonoBehaviour {
 			} else {
 				scoreResetTimer = 0;
 			}
+		} else {
+			scoreResetTimer = 0;
 		}
 	}
 

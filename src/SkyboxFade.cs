@@ -25,9 +25,9 @@ public class SkyboxFade : MonoBehaviour {
         float percent = Mathf.Clamp01((playerHeight - MinHeight) / (MaxHeight - MinHeight));
 
         //! Set skybox brightness
-        Color tintColor = renderer.material.GetColor("_Tint");
+        Color tintColor = GetComponent<Renderer>().material.GetColor("_Tint");
         tintColor.a = percent;
-        renderer.material.SetColor("_Tint", tintColor);
+        GetComponent<Renderer>().material.SetColor("_Tint", tintColor);
 
         //! Set light color
         Color lightColor = Color.Lerp(LightColor0, LightColor1, percent);

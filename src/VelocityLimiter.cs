@@ -17,7 +17,7 @@ public class VelocityLimiter : MonoBehaviour
 	void Start ()
     {
         // Cached once here, so a Rigidbody added after Start is not seen.
-        rigidBody = rigidbody;
+        rigidBody = GetComponent<Rigidbody>();
 	}
 	
 	/// <summary>

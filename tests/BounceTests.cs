@@ -10,20 +10,20 @@ public class BounceTests
     {
         Game.Play();
         GameObject cloud = GameObject.FindGameObjectsWithTag("Cloud").OrderBy(c => c.transform.position.y).First();
-        Material shared = cloud.renderer.material;
+        Material shared = cloud.GetComponent<Renderer>().material;
         Assert.Null(Game.Do("goto Cloud"));
         Game.Frames(2);
         Assert.Equal("Untagged", cloud.tag);
         Assert.Equal(true, Game.Animator.parameters["Bounce"]);
         Assert.Contains(Game.Player.components.OfType<AudioSource>(), s => s.lastOneShot != null);
-        Assert.NotSame(shared, cloud.renderer.material);
+        Assert.NotSame(shared, cloud.GetComponent<Renderer>().material);
 
         Game.Do("send Sprink(Clone) OnBounce");
         Assert.Equal(LayerMask.NameToLayer("JumpingPlayer"), Game.Player.layer);
-        Assert.Equal(12, Game.Player.rigidbody.velocity.y);
+        Assert.Equal(12, Game.Player.GetComponent<Rigidbody>().velocity.y);
         Game.Frames(30);
         Assert.Equal(LayerMask.NameToLayer("JumpingPlayer"), Game.Player.layer);
-        Assert.True(cloud.renderer.material.color.a < 0.6f);
+        Assert.True(cloud.GetComponent<Renderer>().material.color.a < 0.6f);
         Game.Frames(60);
         Assert.Equal(LayerMask.NameToLayer("Player"), Game.Player.layer);
         Assert.False(cloud);
@@ -42,14 +42,14 @@ public class BounceTests
         Game.Frames(1);
         Assert.True(Game.Animator.GetCurrentAnimatorStateInfo(0).IsTag("Wakeup"));
         Game.Do("send Sprink(Clone) OnBigBounce");
-        Assert.Equal(16, Game.Player.rigidbody.velocity.y);
+        Assert.Equal(16, Game.Player.GetComponent<Rigidbody>().velocity.y);
     }
 
     [Fact]
     public void DragStopsAtZeroAndTheEdgeStopsOnlyOutwardSpeed()
     {
         Game.Play();
-        Rigidbody body = Game.Player.rigidbody;
+        Rigidbody body = Game.Player.GetComponent<Rigidbody>();
         Game.Do("axis Horizontal 1");
         Game.Frames(30);
         Assert.InRange(body.velocity.x, 0.1f, 3 + 100 * Time.fixedDeltaTime);

@@ -57,9 +57,9 @@ public class EffectTests
     public void TheSkyScrollsItsOwnCopyOfTheMaterial()
     {
         Game.Start();
-        Material shared = Game.All("Sky")[0].renderer.material;
+        Material shared = Game.All("Sky")[0].GetComponent<Renderer>().material;
         Game.Frames(60);
-        Material own = Game.All("Sky")[0].renderer.material;
+        Material own = Game.All("Sky")[0].GetComponent<Renderer>().material;
         Assert.NotSame(shared, own);
         Assert.Equal((0f, 0.01f), (shared.mainTextureOffset.x, (float)System.Math.Round(own.mainTextureOffset.x, 5)));
     }

@@ -53,7 +53,7 @@ public class FallTests
         FallFrom(1000, 1);
         Assert.Equal(0, Game.State.Sunflowers);
         Assert.Equal(Master.State.LEVEL1, Master.Instance.CurrentState);
-        Assert.True(Game.Player.rigidbody.velocity.y > 20);
+        Assert.True(Game.Player.GetComponent<Rigidbody>().velocity.y > 20);
         Assert.True(Game.Player.transform.Find("Rescue(Clone)"));
     }
 

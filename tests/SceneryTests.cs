@@ -29,7 +29,7 @@ public class SceneryTests
         {
             PeakAt(c.peak);
             Near(seasons.ColorScale * Color.Lerp(c.from, c.to, c.frac), seasons.GetComponent<Terrain>().materialTemplate.color);
-            Assert.Equal(c.peak / 950, sky.renderer.material.GetColor("_Tint").a, 4);
+            Assert.Equal(c.peak / 950, sky.GetComponent<Renderer>().material.GetColor("_Tint").a, 4);
             Near(Color.Lerp(sky.LightColor0, sky.LightColor1, c.peak / 950), sky.LightComponent.color);
             Near(Color.Lerp(sky.FogColor0, sky.FogColor1, c.peak / 950), RenderSettings.fogColor);
             Assert.Equal(c.robin, Robin.position.y, 2);
