@@ -119,7 +119,7 @@ public class Bounce : MonoBehaviour {
 		zzz = Resources.Load("Prefabs/Zzz") as GameObject;
 
 		for(int i=0; i<MAX_SFX; i++) {
-			AudioSource source = gameObject.AddComponent("AudioSource") as AudioSource;
+			AudioSource source = gameObject.AddComponent<AudioSource>();
 			source.minDistance = 5;
 			sfxSource.Enqueue(source);
 		}
@@ -134,7 +134,7 @@ public class Bounce : MonoBehaviour {
 			if(triggerEndScene) {
 				// Switches to the end cutscene only once the player starts falling after touching
 				// SetScene5.
-				if(GetComponent<Rigidbody>().velocity.y < 0f) {
+				if(rigidBody.velocity.y < 0f) {
 					Master.Instance.SetState(Master.State.CUTSCENE5);
 				}
 			}
@@ -194,7 +194,7 @@ public class Bounce : MonoBehaviour {
 			// Full stick input cancels drag; drag only slows the player when input is released.
 			float controlFactor = 1 - Mathf.Abs(horizontalInput);
 
-			rigidBody.AddForce(new Vector4(horizontalInput * MoveForce, 0, 0));
+			rigidBody.AddForce(new Vector3(horizontalInput * MoveForce, 0, 0));
 		
 			Vector3 velocity = rigidBody.velocity;
 			if(velocity.x > 0) {
@@ -210,10 +210,9 @@ public class Bounce : MonoBehaviour {
 			rigidBody.velocity = velocity;
 
 			// Set layer based on velocity
-			Vector3 vel = rigidBody.velocity;
 			// Rising players use a separate layer, letting collision settings differ while
 			// jumping.
-			if(vel.y > 0) {
+			if(velocity.y > 0) {
 				gameObject.layer = jumpingPlayerLayer;
 			} else {
 				gameObject.layer = playerLayer;
@@ -261,8 +260,8 @@ public class Bounce : MonoBehaviour {
 	void Rescue() {
 		PlaySFX(rescueSfx, 1, 1);
 
-		Vector3 velocity1 = rigidBody.velocity;
-		rigidBody.velocity = new Vector3(velocity1.x, RescueVelocity, velocity1.z);
+		Vector3 velocity = rigidBody.velocity;
+		rigidBody.velocity = new Vector3(velocity.x, RescueVelocity, velocity.z);
 
 		GameObject go = (GameObject)Instantiate(rescueAnim);
 		go.transform.SetParent(transform, false);
@@ -374,8 +373,8 @@ public class Bounce : MonoBehaviour {
 	/// FixedUpdate.
 	/// </summary>
 	public void OnBounce() {
-		Vector3 velocity1 = rigidBody.velocity;
-		rigidBody.velocity = new Vector3(velocity1.x, BounceVelocity, velocity1.z);
+		Vector3 velocity = rigidBody.velocity;
+		rigidBody.velocity = new Vector3(velocity.x, BounceVelocity, velocity.z);
 		gameObject.layer = jumpingPlayerLayer;
 		onGround = false;
 
@@ -383,8 +382,8 @@ public class Bounce : MonoBehaviour {
 	}
 
 	public void OnBigBounce() {
-		Vector3 velocity1 = rigidBody.velocity;
-		rigidBody.velocity = new Vector3(velocity1.x, BigBounceVelocity, velocity1.z);
+		Vector3 velocity = rigidBody.velocity;
+		rigidBody.velocity = new Vector3(velocity.x, BigBounceVelocity, velocity.z);
 		onGround = false;
 
 		PlaySFX(bigSpringSfx, 1, 1);

@@ -71,12 +71,6 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(string typeName)
-        {
-            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t))).FirstOrDefault(t => t != null);
-            return type == null ? null : AddComponent(type);
-        }
-
         internal Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
