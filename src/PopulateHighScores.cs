@@ -38,7 +38,7 @@ public class PopulateHighScores : MonoBehaviour {
             Highscores.GetScoreInfo(i, out name, out score);
 
             GameObject row = rows[i];
-            Transform tfNumber = row.transform.FindChild("Panel/Number");
+            Transform tfNumber = row.transform.Find("Panel/Number");
             Transform tfName = row.transform.Find("Panel/Name");
             Transform tfScore = row.transform.Find("Panel/Score");
 

@@ -203,8 +203,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string path) { return Find(path); }
-
         // Walks a copy of the children, so a loop may reparent one of them.
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
