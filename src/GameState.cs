@@ -75,13 +75,13 @@ public class GameState : MonoBehaviour {
 		if (Seeds> 0){
 			// Seeds take priority here: when both seeds and sun were collected, only the seeds
 			// text is shown, though both still score below.
-			Text_Bonus.Instance.InitBonus("Seeds", (int)Seeds, TotalSeeds);
+			Text_Bonus.Instance.InitBonus("Seeds", Seeds, TotalSeeds);
 		}else if (Sun > 0) {
-			Text_Bonus.Instance.InitBonus("Sun", (int)Sun, TotalSun);
+			Text_Bonus.Instance.InitBonus("Sun", Sun, TotalSun);
 		}
 
 		if (Stars > 0) {
-			Text_Bonus.Instance.InitBonus("Stars", (int)Stars, TotalStars);
+			Text_Bonus.Instance.InitBonus("Stars", Stars, TotalStars);
 		}
 		if (Seeds == TotalSeeds || Sun == TotalSun || Stars == TotalStars) {
 			Text_Perfect.Instance.InitBonus(true);
