@@ -21,8 +21,7 @@ public class Cloud : System.IComparable<Cloud> {
 	}
 	
 	public int CompareTo(Cloud other) {
-		// Equal heights compare as 0 because Mathf.Sign would give 1 only for non-negative values;
-		// here a difference of 0 yields 1.
+		// Mathf.Sign gives 1 for a difference of 0, so equal heights compare as 1, not 0.
 		return (int)Mathf.Sign(Position.y - other.Position.y);
 	}
 
